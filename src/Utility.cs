@@ -31,8 +31,9 @@ namespace imeRepair
         }
         /// <summary>
         /// Declared as a class, so it is marshalled by reference and null can be passed for the
-        /// pointer argument.
+        /// pointer argument; the marshaller takes such a class only with a declared layout.
         /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
         public class SECURITY_ATTRIBUTES
         {
             public int nLength;
