@@ -2,7 +2,6 @@
    program runs off Windows. All it writes lives under $WIN32_ROOT, or the current folder. */
 #include <stdio.h>
 #include <stdlib.h>
-#include <string.h>
 #include <stdint.h>
 #include <sys/stat.h>
 
