@@ -7,7 +7,7 @@ namespace imeRepair
 		[DllImport( "Kernel32.dll", CharSet = CharSet.Auto, SetLastError = true )]
 		public static extern bool Wow64DisableWow64FsRedirection( ref IntPtr ptr );
 		[DllImport( "Kernel32.dll", CharSet = CharSet.Auto, SetLastError = true )]
-		public static extern bool Wow64RevertWow64FsRedirection( ref IntPtr ptr );
+		public static extern bool Wow64RevertWow64FsRedirection( IntPtr ptr );
 		[DllImport("imm32.dll")]
 		public static extern int ImmInstallIME(string lpszIMEFileName, string lpszLayoutText);
 		
@@ -36,7 +36,7 @@ namespace imeRepair
 		
 				// Revert comes after ImmInstallIME so registration also sees the real system
 				// folder.
-				Wow64RevertWow64FsRedirection( ref ptr );
+				Wow64RevertWow64FsRedirection( ptr );
 //				安装IME以后安装卸载WOW
 				Utility u = new Utility();
 				u.setVersion(version);

@@ -11,14 +11,18 @@ static const char *root(void)
 	return r ? r : ".";
 }
 
+static __thread void *disabled;
+
 int Wow64DisableWow64FsRedirection(void **old)
 {
-	*old = NULL;
+	*old = disabled;
+	disabled = (void *)1;
 	return 1;
 }
 
-int Wow64RevertWow64FsRedirection(void **old)
+int Wow64RevertWow64FsRedirection(void *old)
 {
+	disabled = old;
 	return 1;
 }
 

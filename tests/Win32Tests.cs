@@ -20,6 +20,10 @@ namespace imeRepair
 			Win32 w = new Win32();
 			w.setVersion("1.0");
 			w.system32redirect(root + "inst/", root + "sys/");
+			IntPtr redirection = IntPtr.Zero;
+			Win32.Wow64DisableWow64FsRedirection(ref redirection);
+			Win32.Wow64RevertWow64FsRedirection(redirection);
+			Assert.Equal(IntPtr.Zero, redirection);
 			Assert.Equal("示例蒙古文输入法\t" + root + "sys/alveria.ime\n", File.ReadAllText(root + "layouts"));
 			return File.ReadAllText(root + "sys/alveria.ime");
 		}
