@@ -63,7 +63,7 @@ namespace imeRepair
             REG_QWORD_LITTLE_ENDIAN = 13
         }
 
-        [DllImport("advapi32.dll", EntryPoint = "RegSetValueEx")]
+        [DllImport("advapi32.dll", EntryPoint = "RegSetValueEx", CharSet = CharSet.Unicode)]
         private static extern int RegSetValueEx(
                 UIntPtr hKey,
                 string lpValueName,
@@ -92,15 +92,15 @@ namespace imeRepair
             int ret = RegCreateKeyEx(RegistryHive.LocalMachine, "Software\\alveria\\" + version, 0, null, 0, RegSAM.Write | RegSAM.WOW64_64Key, null, out ptr, out WOW);
 
             byte[] ime = new byte[4];
-            ime = Encoding.UTF8.GetBytes("奥云输入法");
+            ime = Encoding.Unicode.GetBytes("奥云输入法");
             // cbData is a byte count taken from the encoded array, not a character count. For
-            // example, "1.0" is 3 bytes, while each Chinese character here takes 3 bytes in UTF-8.
+            // example, "1.0" is 6 bytes, as each character takes 2 bytes in UTF-16.
             RegSetValueEx(ptr, "Name", 0, RegValueType.REG_SZ, ime, ime.Length);
 
-            ime = Encoding.UTF8.GetBytes(path);
+            ime = Encoding.Unicode.GetBytes(path);
             RegSetValueEx(ptr, "InstallDir", 0, RegValueType.REG_SZ, ime, ime.Length);
 
-            ime = Encoding.UTF8.GetBytes(version);
+            ime = Encoding.Unicode.GetBytes(version);
             RegSetValueEx(ptr, "version", 0, RegValueType.REG_SZ, ime, ime.Length);
 
         }

@@ -3,6 +3,7 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <stdint.h>
+#include <iconv.h>
 #include <sys/stat.h>
 
 static const char *root(void)
@@ -62,12 +63,20 @@ int RegCreateKeyEx(uint32_t hive, const char *subkey, int reserved, const char *
 	return 0;
 }
 
-int RegSetValueEx(uintptr_t key, const char *name, int reserved, int type, const char *data, int size)
+int RegSetValueEx(uintptr_t key, const uint16_t *name, int reserved, int type, const char *data, int size)
 {
-	char path[4096];
+	char path[4096], *in = (char *)name, *out;
 	FILE *f;
-	size_t n;
-	snprintf(path, sizeof path, "%s/%s", (const char *)key, name);
+	size_t n = 0, left;
+	iconv_t cd = iconv_open("UTF-8", "UTF-16LE");
+	while (name[n])
+		n++;
+	n *= 2;
+	out = path + snprintf(path, sizeof path, "%s/", (const char *)key);
+	left = path + sizeof path - 1 - out;
+	iconv(cd, &in, &n, &out, &left);
+	iconv_close(cd);
+	*out = '\0';
 	if (!(f = fopen(path, "wb")))
 		return 1;
 	n = fwrite(data, 1, size, f);

@@ -33,9 +33,9 @@ namespace imeRepair
 		{
 			Assert.Equal("new", repair(true));
 			string key = root + "80000002/Software/alveria/1.0/";
-			Assert.Equal(Encoding.UTF8.GetBytes("奥云输入法"), File.ReadAllBytes(key + "Name"));
-			Assert.Equal(Encoding.UTF8.GetBytes(root + "inst/"), File.ReadAllBytes(key + "InstallDir"));
-			Assert.Equal(Encoding.UTF8.GetBytes("1.0"), File.ReadAllBytes(key + "version"));
+			Assert.Equal(Encoding.Unicode.GetBytes("奥云输入法"), File.ReadAllBytes(key + "Name"));
+			Assert.Equal(Encoding.Unicode.GetBytes(root + "inst/"), File.ReadAllBytes(key + "InstallDir"));
+			Assert.Equal(Encoding.Unicode.GetBytes("1.0"), File.ReadAllBytes(key + "version"));
 		}
 
 		[Fact]
