@@ -72,6 +72,9 @@ namespace imeRepair
                 byte[] lpData,
                 int cbData);
 
+        [DllImport("advapi32.dll")]
+        private static extern int RegCloseKey(UIntPtr hKey);
+
         private string version;
 
         public void setVersion(string str)
@@ -102,6 +105,7 @@ namespace imeRepair
 
             ime = Encoding.Unicode.GetBytes(version);
             RegSetValueEx(ptr, "version", 0, RegValueType.REG_SZ, ime, ime.Length);
+            RegCloseKey(ptr);
 
         }
     }

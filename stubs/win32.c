@@ -82,3 +82,9 @@ int RegSetValueEx(uintptr_t key, const uint16_t *name, int reserved, int type, c
 	n = fwrite(data, 1, size, f);
 	return fclose(f) != 0 || n != (size_t)size;
 }
+
+int RegCloseKey(uintptr_t key)
+{
+	free((void *)key);
+	return 0;
+}
