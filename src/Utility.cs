@@ -10,7 +10,7 @@ namespace imeRepair
     public class Utility
     {
         /// <summary>
-        /// Access-mask bits passed as samDesired. Members can be OR-ed together, as crateWOW does
+        /// Access-mask bits passed as samDesired. Members can be OR-ed together, as createWOW does
         /// with Write and WOW64_64Key.
         /// </summary>
         public enum RegSAM
@@ -86,7 +86,7 @@ namespace imeRepair
         /// setVersion must be called first. The version names the subkey, and GetBytes throws on a
         /// null version.
         /// </summary>
-        public void crateWOW(string path)
+        public void createWOW(string path)
         {
             UIntPtr ptr;
             int WOW;

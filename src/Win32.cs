@@ -40,7 +40,7 @@ namespace imeRepair
 //				安装IME以后安装卸载WOW
 				Utility u = new Utility();
 				u.setVersion(version);
-				u.crateWOW(install_dir);
+				u.createWOW(install_dir);
 			}catch {
 				
 			}
