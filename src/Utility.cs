@@ -89,10 +89,10 @@ namespace imeRepair
         public void createWOW(string path)
         {
             UIntPtr ptr;
-            int WOW;
+            int disposition;
             // WOW64_64Key puts the key in the 64-bit registry view even when this process runs as
             // 32-bit, so it is not redirected under WOW6432Node.
-            int ret = RegCreateKeyEx(RegistryHive.LocalMachine, "Software\\alveria\\" + version, 0, null, 0, RegSAM.Write | RegSAM.WOW64_64Key, null, out ptr, out WOW);
+            RegCreateKeyEx(RegistryHive.LocalMachine, "Software\\alveria\\" + version, 0, null, 0, RegSAM.Write | RegSAM.WOW64_64Key, null, out ptr, out disposition);
 
             byte[] ime = new byte[4];
             ime = Encoding.Unicode.GetBytes("奥云输入法");
