@@ -94,8 +94,7 @@ namespace imeRepair
             // 32-bit, so it is not redirected under WOW6432Node.
             RegCreateKeyEx(RegistryHive.LocalMachine, "Software\\alveria\\" + version, 0, null, 0, RegSAM.Write | RegSAM.WOW64_64Key, null, out ptr, out disposition);
 
-            byte[] ime = new byte[4];
-            ime = Encoding.Unicode.GetBytes("奥云输入法");
+            byte[] ime = Encoding.Unicode.GetBytes("奥云输入法");
             // cbData is a byte count taken from the encoded array, not a character count. For
             // example, "1.0" is 6 bytes, as each character takes 2 bytes in UTF-16.
             RegSetValueEx(ptr, "Name", 0, RegValueType.REG_SZ, ime, ime.Length);
